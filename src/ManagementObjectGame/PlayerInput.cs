@@ -546,7 +546,7 @@ public class PlayerInput : MonoBehaviour
                     xRotation *= Time.deltaTime;
                     yRotation *= Time.deltaTime;
 
-                    if (activeBodyPart.BodyPartRotation == BodyPartRotation.Body)
+                    if (activeBodyPart.BodyPartRotation == BodyPartRotation.Around)
                     {
                         ActiveJointTransform.Rotate(xRotation, -yRotation, 0, Space.Self);
                     }
@@ -645,7 +645,7 @@ public class PlayerInput : MonoBehaviour
                 {
                     if (hits[i].collider.gameObject.transform.parent != ObjInHand.transform && hits[i].collider.GetComponentInParent<PropControl>().Prop.CanBePlacedUpon)
                     {
-                        ObjInHand.transform.position = hit.point;
+                        ObjInHand.transform.position = hits[i].point;
                         hasHit = true;
                         canBePlacedUpon = true;
                         break;
@@ -956,7 +956,7 @@ public class PlayerInput : MonoBehaviour
                 {
                     if (hits[i].collider.gameObject.transform.parent != ObjInHand.transform && hits[i].collider.GetComponentInParent<PropControl>().Prop.CanBePlacedUpon)
                     {
-                        ObjInHand.transform.position = hit.point;
+                        ObjInHand.transform.position = hits[i].point;
                         hasHit = true;
                         canBePlacedUpon = true;
                         break;

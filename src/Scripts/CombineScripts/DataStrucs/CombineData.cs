@@ -1,3 +1,12 @@
+public enum AudioClips
+{
+	BodyBagLoop,
+	CameraShutter,
+	MonsterOpenBag,
+	Monster1,
+	Monster2
+}
+
 public enum BodyPartRotation
 {
 	Around,

@@ -58,7 +58,7 @@ public class InventoryButton : MonoBehaviour
         }
         else if (propType == PropType.Backdrop)
         {
-            stageManager.SwitchBackdrop(InventoryPosition.PropID);
+            playerInventory.SelectInventoryPosition(InventoryPosition.PropID);
         }
     }
 

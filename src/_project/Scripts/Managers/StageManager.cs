@@ -174,7 +174,7 @@ public class StageManager : MonoBehaviour
             }
             else if (MoneyChange < 0)
             {
-                playerMoney.RemoveMoney(MoneyChange);
+                playerMoney.RemoveMoney(-MoneyChange);
             }
 
             TriggerToFire = DialogueLua.GetVariable("FireTrigger").AsString;
@@ -196,7 +196,7 @@ public class StageManager : MonoBehaviour
             }
             else if (MoneyChange < 0)
             {
-                playerMoney.RemoveMoney(MoneyChange);
+                playerMoney.RemoveMoney(-MoneyChange);
             }
 
             TriggerToFire = DialogueLua.GetVariable("FireTrigger").AsString;
@@ -283,6 +283,7 @@ public class StageManager : MonoBehaviour
         {
             playerInventory.AddToInventory(backdropProp.UniqueID, 1);
             ResetBackdrop();
+            backdropProp = null;
         }
 
         PropsOnStage.Clear();

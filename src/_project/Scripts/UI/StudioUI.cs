@@ -161,7 +161,7 @@ public class StudioUI : MonoBehaviour
         {
             for (int i = 0; i < conditions.Length; i++)
             {
-                if (conditions[i].ConditionState == ConditionState.Failed)
+                if (conditions[i].ConditionState == ConditionState.None)
                 {
                     ContractConditions[i].color = Color.red;
                 }
