@@ -131,7 +131,7 @@ public class Runner
         foreach (Renderer renderer in UnityEngine.Object.FindObjectsOfType<Renderer>())
         {
             Material material = renderer.sharedMaterial ?? new Material();
-            string name = renderer.GetComponentInParent<PropControl>()?.gameObject.name ?? renderer.gameObject.name;
+            string name = (renderer.GetComponent<DetectCollision>() != null ? renderer.transform.parent : renderer.transform).gameObject.name;
             Log.Add($"{name} at {renderer.transform.position}: {material.name} {material.color}".Replace("  ", " "));
         }
     }

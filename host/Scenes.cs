@@ -107,6 +107,7 @@ public static class Scenes
         BodyBag bodyBag = Add<BodyBag>("Body Bag", stage);
         bodyBag.Health = 3;
         Box(bodyBag.gameObject, new Vector3(0, 0.4f, 0.9f), new Vector3(1.2f, 0.8f, 2), BodyBagLayer);
+        bodyBag.gameObject.AddComponent<MeshRenderer>();
         Inactive(bodyBag.gameObject);
         Transform propPool = Obj("Prop Pool").transform;
 
@@ -325,8 +326,8 @@ public static class Scenes
         shopButton.PriceText = Label("Price", shopButton.transform);
         shopButton.InventoryText = Label("Owned", shopButton.transform);
         shopButton.Image = Add<Image>("Image", shopButton.transform);
-        shopButton.TwoStarImageObj = Obj("Two Stars", shopButton.transform);
-        shopButton.ThreeStarImageObj = Obj("Three Stars", shopButton.transform);
+        shopButton.TwoStarImageObj = Label("Two Stars", shopButton.transform, "**").gameObject;
+        shopButton.ThreeStarImageObj = Label("Three Stars", shopButton.transform, "***").gameObject;
         return Engine.MakePrefab(shopButton.gameObject);
     }
 
@@ -359,8 +360,8 @@ public static class Scenes
         inventoryButton.PropName = Label("Name", inventoryButton.transform);
         inventoryButton.PropAmount = Label("Amount", inventoryButton.transform);
         inventoryButton.PropSprite = Add<Image>("Icon", inventoryButton.transform);
-        inventoryButton.TwoStarObj = Obj("Two Stars", inventoryButton.transform);
-        inventoryButton.ThreeStarObj = Obj("Three Stars", inventoryButton.transform);
+        inventoryButton.TwoStarObj = Label("Two Stars", inventoryButton.transform, "**").gameObject;
+        inventoryButton.ThreeStarObj = Label("Three Stars", inventoryButton.transform, "***").gameObject;
         return Engine.MakePrefab(inventoryButton.gameObject);
     }
 
