@@ -125,7 +125,8 @@ public class Runner
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
             Log.Add(text.gameObject.name + ": " + Flat(text.text) + (text.color != Color.black ? $" ({text.color})" : ""));
         foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>())
-            Log.Add($"[{Label(button)}]" + (button.interactable ? "" : " (off)"));
+            Log.Add($"[{Label(button)}]" + (button.interactable ? "" : " (off)")
+                + (Hovers.ContainsKey(button) ? $" at {((RectTransform)button.transform).anchoredPosition}, size {button.transform.localScale.x:0.###}" : ""));
         foreach (CanvasGroup group in UnityEngine.Object.FindObjectsOfType<CanvasGroup>())
             Log.Add($"{group.gameObject.name}: shown {group.alpha:0.##}");
         foreach (Renderer renderer in UnityEngine.Object.FindObjectsOfType<Renderer>())

@@ -349,5 +349,7 @@ public class JobTests
         Assert.Contains("[Street wall]", Look());
         Play("click Applyables");
         Assert.Contains("Name: Bullet wound\nAmount: 3", Look());
+        Play("press Mouse1");
+        Assert.Contains("bark: WrongBackdrop", Place("Placeables", "Revolver", "1392 540"));
     }
 }

@@ -80,10 +80,7 @@ namespace UnityEngine
         static void Unload()
         {
             foreach (GameObject root in objects.Where(o => o.transform.parent == null && o.activeInHierarchy).ToArray()) ChangeActive(root, false);
-            foreach (GameObject o in objects) MarkDestroyed(o, false);
-            objects.Clear();
-            behaviours.Clear();
-            colliders.Clear();
+            MarkDestroyed(objects.ToArray());
             routines.Clear();
             destroyQueue.Clear();
             touching.Clear();
@@ -151,18 +148,18 @@ namespace UnityEngine
         {
             if (o.destroyed || !(o is GameObject go)) { o.destroyed = true; return; }
             if (go.Live && go.activeInHierarchy) ChangeActive(go, false);
-            MarkDestroyed(go, true);
+            MarkDestroyed(go.transform.Descendants(true).Prepend(go.transform).Select(t => t.gameObject).ToArray());
             go.transform.parent?.children.Remove(go.transform);
         }
 
-        static void MarkDestroyed(GameObject go, bool withChildren)
+        static void MarkDestroyed(GameObject[] gameObjects)
         {
-            foreach (Transform t in withChildren ? go.transform.Descendants(true).Prepend(go.transform) : new[] { go.transform })
+            foreach (GameObject go in gameObjects)
             {
-                t.gameObject.destroyed = true;
-                foreach (Component c in t.gameObject.components) c.destroyed = true;
-                if (withChildren) objects.Remove(t.gameObject);
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
             }
+            objects.RemoveAll(o => o.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
             colliders.RemoveAll(c => c.destroyed);
         }
