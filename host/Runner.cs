@@ -37,8 +37,8 @@ public class Runner
         switch (command)
         {
             case "click": WithButton(rest, button => button.onClick.Invoke()); break;
-            case "hover": WithButton(rest, button => Hovers[button].enter()); break;
-            case "leave": WithButton(rest, button => Hovers[button].leave()); break;
+            case "hover": WithButton(rest, button => Hovers.GetValueOrDefault(button).enter?.Invoke()); break;
+            case "leave": WithButton(rest, button => Hovers.GetValueOrDefault(button).leave?.Invoke()); break;
             case "mouse" when words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
                               && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float y):
                 Engine.SetMousePosition(x, y);
@@ -93,7 +93,8 @@ public class Runner
             Log.Add("no active button: " + label);
             return;
         }
-        use(button);
+        try { use(button); }
+        catch (Exception e) { Log.Add($"error: {e.GetType().Name}: {e.Message}"); } // as Unity's event system, a handler's exception is reported and play goes on
         Frames(1);
     }
 

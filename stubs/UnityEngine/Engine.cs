@@ -179,7 +179,7 @@ namespace UnityEngine
             MethodInfo method = FindMethod(b.GetType(), name);
             if (method == null) return;
             try { method.Invoke(b, method.GetParameters().Length == 0 ? null : new[] { value }); }
-            catch (TargetInvocationException e) { Report($"error in {b.GetType().Name}.{name}: {e.InnerException}"); }
+            catch (TargetInvocationException e) { Report($"error in {b.GetType().Name}.{name}: {e.InnerException.GetType().Name}: {e.InnerException.Message}"); }
         }
 
         internal static Coroutine StartRoutine(MonoBehaviour owner, string name, IEnumerator enumerator)
@@ -194,7 +194,7 @@ namespace UnityEngine
         {
             bool more;
             try { more = !r.stopped && r.enumerator.MoveNext(); }
-            catch (Exception e) { Report($"error in {r.owner.GetType().Name}.{r.name}: {e}"); more = false; }
+            catch (Exception e) { Report($"error in {r.owner.GetType().Name}.{r.name}: {e.GetType().Name}: {e.Message}"); more = false; }
             if (!more || r.stopped) { routines.Remove(r); return; }
             object yielded = r.enumerator.Current;
             r.endOfFrame = yielded is WaitForEndOfFrame;
