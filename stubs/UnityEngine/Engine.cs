@@ -347,7 +347,6 @@ namespace UnityEngine
         static readonly System.Random random = new System.Random(0);
 
         public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
-        public static int Range(int min, int max) => min >= max ? min : random.Next(min, max);
     }
 
     public static class Resources
