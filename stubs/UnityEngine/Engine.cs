@@ -38,13 +38,9 @@ namespace UnityEngine
         /// <summary>Keeps an object out of the scene, as a prefab asset: it never wakes and is never found.</summary>
         public static GameObject MakePrefab(GameObject root)
         {
-            foreach (Transform t in root.transform.Descendants(true).Prepend(root.transform))
-            {
-                t.gameObject.isPrefab = true;
-                objects.Remove(t.gameObject);
-                behaviours.RemoveAll(b => b.gameObject == t.gameObject);
-                colliders.RemoveAll(c => c.gameObject == t.gameObject);
-            }
+            GameObject[] prefab = root.transform.Hierarchy(true);
+            foreach (GameObject go in prefab) go.isPrefab = true;
+            LeaveScene(prefab);
             return root;
         }
 
@@ -148,7 +144,7 @@ namespace UnityEngine
         {
             if (o.destroyed || !(o is GameObject go)) { o.destroyed = true; return; }
             if (go.Live && go.activeInHierarchy) ChangeActive(go, false);
-            MarkDestroyed(go.transform.Descendants(true).Prepend(go.transform).Select(t => t.gameObject).ToArray());
+            MarkDestroyed(go.transform.Hierarchy(true));
             go.transform.parent?.children.Remove(go.transform);
         }
 
@@ -159,9 +155,16 @@ namespace UnityEngine
                 go.destroyed = true;
                 foreach (Component c in go.components) c.destroyed = true;
             }
-            objects.RemoveAll(o => o.destroyed);
-            behaviours.RemoveAll(b => b.destroyed);
-            colliders.RemoveAll(c => c.destroyed);
+            LeaveScene(gameObjects);
+        }
+
+        /// <summary>Takes the objects out of the lists that frames, rays and searches go through.</summary>
+        static void LeaveScene(GameObject[] gameObjects)
+        {
+            HashSet<GameObject> leaving = new HashSet<GameObject>(gameObjects);
+            objects.RemoveAll(leaving.Contains);
+            behaviours.RemoveAll(b => leaving.Contains(b.gameObject));
+            colliders.RemoveAll(c => leaving.Contains(c.gameObject));
         }
 
         internal static MethodInfo FindMethod(Type type, string name)

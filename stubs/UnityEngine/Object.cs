@@ -93,7 +93,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-            => new[] { this }.Concat(transform.Descendants(includeInactive).Select(t => t.gameObject)).SelectMany(o => o.components.OfType<T>()).ToArray();
+            => transform.Hierarchy(includeInactive).SelectMany(o => o.components.OfType<T>()).ToArray();
 
         public T GetComponentInParent<T>()
         {

@@ -70,9 +70,9 @@ namespace UnityEngine
             if (gameObject.Live && wasActive != gameObject.activeInHierarchy) Engine.ChangeActive(gameObject, !wasActive);
         }
 
-        /// <summary>Children, their children and so on, depth first; without includeInactive an inactive child's branch is left out.</summary>
-        internal IEnumerable<Transform> Descendants(bool includeInactive)
-            => children.Where(c => includeInactive || c.gameObject.activeSelf).SelectMany(c => c.Descendants(includeInactive).Prepend(c)).ToArray();
+        /// <summary>This object, its children, theirs and so on, depth first; without includeInactive an inactive child's branch is left out.</summary>
+        internal GameObject[] Hierarchy(bool includeInactive)
+            => children.Where(c => includeInactive || c.gameObject.activeSelf).SelectMany(c => c.Hierarchy(includeInactive)).Prepend(gameObject).ToArray();
     }
 
     public class RectTransform : Transform
