@@ -143,6 +143,9 @@ public class JobTests
         Assert.Contains("Money: Money / $49500", Play("click Computer"));
         Assert.DoesNotContain("Title: A tip", Play("click Mails", "click Welcome to the studio", "click Collect"));
         Assert.Contains("Title: A tip", Play("click Close computer", "click Take photo", "press Mouse0", "wait 1", "click Send", "press Mouse0"));
+        Play("click Computer", "click Mails", "click Word got around");
+        Assert.Contains("Suspicion: Suspicion / 20/100", Play("click Collect"));
+        Assert.Contains("Suspicion: Suspicion / 10/100", Play("click A tip", "click Collect"));
     }
 
     [Fact]
