@@ -223,6 +223,8 @@ public class JobTests
         Assert.Contains("Crate(Clone) at (4, 0.5, 0): cyan", Look());
         Play("press Mouse0", "mouse 528 540", "press Mouse0");
         Assert.Contains("Crate(Clone) at (-4, 0.5, 0): white", Look());
+        Play("click Remove a prop", "mouse 528 540", "press Mouse0");
+        Assert.DoesNotContain("Crate(Clone)", Look());
     }
 
     [Fact]
@@ -238,17 +240,21 @@ public class JobTests
         Play("press Mouse1", "press Mouse1", "click Reset last body part");
         Assert.Equal(Quaternion.identity, leftArm.localRotation);
 
-        Play("mouse 960 590", "press Mouse0", "click Rotate", "axis Mouse X 6");
+        Play("mouse 960 590", "press Mouse0", "click Rotate", "axis Mouse X 6 Mouse Y 6");
         Assert.Equal(9, target.rotation.eulerAngles.x, 0.01);
         Play("press Mouse1");
 
         Play("click Place target", "mouse 1392 540", "press Mouse0");
         Assert.Contains("Model at (4, 0.4, 0)", Look());
+        Assert.Equal(9, target.rotation.eulerAngles.y, 0.01); // standing up, it keeps the turn it was given
         Play("click Computer", "click Bathtub", "click Close computer");
         Place("Placeables", "Bathtub", "528 540");
         Play("click Place target", "mouse 528 540", "press Mouse0");
         Assert.Contains("Model at (-4, 1, 0)", Look());
         Assert.True(target.GetComponent<NPCControl>().HasBeenMoved);
+        // off the window the pointer is over neither floor nor prop: placing ends with the target on the bathtub
+        Play("click Place target", "mouse 528 540", "mouse -600 540");
+        Assert.False(GameObject.FindGameObjectWithTag("GameController").GetComponent<PlayerInput>().TopDownCameraObj.activeSelf);
     }
 
     [Fact]

@@ -44,6 +44,7 @@ public class PlayerInput : MonoBehaviour
     public GameObject ActiveCameraObj;
     private bool npcIsAppliedToObj;
     private PropControl appliedProp;
+    private bool isSelectingToRemove;
 
     private DetectCollision activeDetectCollision;
 
@@ -402,6 +403,10 @@ public class PlayerInput : MonoBehaviour
                 PropControl propControl = hit.collider.GetComponentInParent<PropControl>();
                 if (propControl.Prop.NPCCanBeApplied)
                 {
+                    if (npcIsAppliedToObj)
+                    {
+                        appliedProp.Prop.NPCIsApplied = false;
+                    }
                     targetObj.transform.SetParent(propControl.ApplyNPCTransform);
                     targetObj.transform.position = propControl.ApplyNPCTransform.position;
                     targetObj.transform.rotation = propControl.ApplyNPCTransform.rotation;
@@ -423,7 +428,7 @@ public class PlayerInput : MonoBehaviour
                 }
 
                 targetObj.transform.position = new Vector3(hit.point.x, 0.4f, hit.point.z);
-                quaternion.eulerAngles = new Vector3(-90, targetObj.transform.rotation.y, targetObj.transform.rotation.z);
+                quaternion.eulerAngles = new Vector3(-90, targetObj.transform.rotation.eulerAngles.y, targetObj.transform.rotation.eulerAngles.z);
                 targetObj.transform.rotation = quaternion;
                 hasHit = true;
             }
@@ -431,6 +436,8 @@ public class PlayerInput : MonoBehaviour
             {
                 if (npcIsAppliedToObj)
                 {
+                    ActiveCameraObj.SetActive(false);
+                    TopDownCameraObj.SetActive(false);
                     break;
                 }
 
@@ -619,6 +626,7 @@ public class PlayerInput : MonoBehaviour
         while (placing)
         {
             canBePlacedUpon = false;
+            hasHit = false;
             Ray ray = TopDownCamera.ScreenPointToRay(Input.mousePosition);
             if (Input.GetAxis("Mouse ScrollWheel") != 0f)
             {
@@ -639,7 +647,7 @@ public class PlayerInput : MonoBehaviour
             }
 
             RaycastHit[] hits = Physics.RaycastAll(ray, 50f, PropsLayer);
-            if (hits != null)
+            if (hasHit || hits.Length > 0)
             {
                 for (int i = 0; i < hits.Length; i++)
                 {
@@ -826,6 +834,7 @@ public class PlayerInput : MonoBehaviour
             PlayerIsInactive = false;
             ActiveCameraObj.SetActive(true);
             TopDownCameraObj.SetActive(true);
+            isSelectingToRemove = false;
             StartCoroutine("SelectingObjectToMove");
         }
     }
@@ -838,7 +847,7 @@ public class PlayerInput : MonoBehaviour
         {
             if (Input.GetKeyDown(KeyCode.Mouse1))
             {
-                if (lastHitObj != null)
+                if (lastHitObj != null && lastHitObj.GetComponent<DetectCollision>() != null)
                 {
                     lastHitObj.GetComponent<DetectCollision>().OnStopHovering();
                 }
@@ -872,12 +881,20 @@ public class PlayerInput : MonoBehaviour
                     ObjInHand = hit.collider.gameObject.transform.parent.gameObject;
                     activePropControl = ObjInHand.GetComponent<PropControl>();
                     isSelectingToMove = false;
-                    StartCoroutine("MovingObject");
+                    if (isSelectingToRemove)
+                    {
+                        RemoveObject(activePropControl);
+                        StopMoving();
+                    }
+                    else
+                    {
+                        StartCoroutine("MovingObject");
+                    }
                 }
             }
             else
             {
-                if (lastHitObj != null)
+                if (lastHitObj != null && lastHitObj.GetComponent<DetectCollision>() != null)
                 {
                     lastHitObj.GetComponent<DetectCollision>().OnStopHovering();
                 }
@@ -922,6 +939,7 @@ public class PlayerInput : MonoBehaviour
         bool isMoving = true;
         bool hasHit = false;
         Vector3 startPosition = ObjInHand.transform.position;
+        Quaternion startRotation = ObjInHand.transform.rotation;
         activePropControl = ObjInHand.GetComponent<PropControl>();
         activePropControl.DetectCollision.OnMoving();
         bool canBePlacedUpon = false;
@@ -930,6 +948,7 @@ public class PlayerInput : MonoBehaviour
         while (isMoving)
         {
             canBePlacedUpon = false;
+            hasHit = false;
             if (Input.GetAxis("Mouse ScrollWheel") != 0f)
             {
                 if (Input.GetAxis("Mouse ScrollWheel") > 0)
@@ -950,7 +969,7 @@ public class PlayerInput : MonoBehaviour
             }
 
             RaycastHit[] hits = Physics.RaycastAll(ray, 50f, PropsLayer);
-            if (hits != null)
+            if (hasHit || hits.Length > 0)
             {
                 for (int i = 0; i < hits.Length; i++)
                 {
@@ -976,6 +995,7 @@ public class PlayerInput : MonoBehaviour
             else if (Input.GetKeyDown(KeyCode.Mouse1))
             {
                 ObjInHand.transform.position = startPosition;
+                ObjInHand.transform.rotation = startRotation;
                 isMoving = false;
             }
 
@@ -1001,6 +1021,9 @@ public class PlayerInput : MonoBehaviour
     {
         if (PlayerIsInactive)
         {
+            ActiveCameraObj.SetActive(true);
+            TopDownCameraObj.SetActive(true);
+            isSelectingToRemove = true;
             StartCoroutine("SelectingObjectToMove");
             PlayerIsInactive = false;
         }

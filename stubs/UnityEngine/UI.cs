@@ -9,7 +9,9 @@ namespace UnityEngine
 
     public class CanvasGroup : Behaviour
     {
-        public float alpha = 1;
+        float groupAlpha = 1;
+        /// <summary>Kept between 0 and 1, as in Unity.</summary>
+        public float alpha { get => groupAlpha; set => groupAlpha = Math.Clamp(value, 0f, 1f); }
     }
 }
 

@@ -27,7 +27,7 @@ public class TriggerManager : MonoBehaviour
 	{
 		for (int i = 0; i < Triggers.Length; i++)
 		{
-			if (Triggers[i].HasBeenFired && playerStats.Level >= Triggers[i].CheckOnLevel)
+			if (Triggers[i].HasBeenFired && !Triggers[i].HasBeenProcessed && playerStats.Level >= Triggers[i].CheckOnLevel)
 			{
 				mailManager.SendMail(Triggers[i].MailIDToSend);
 				Triggers[i].HasBeenProcessed = true;

@@ -81,7 +81,7 @@ public class StudioUI : MonoBehaviour
                     case InputState.MovingProp: ActiveImage = HelpImages[1]; break;
                     case InputState.MovingNPC: ActiveImage = HelpImages[1]; break;
                     case InputState.PosingNPC: ActiveImage = HelpImages[2]; break;
-                    default: fadingOut = false;  break;
+                    default: fadingIn = false;  break;
                 }
             }
         }
