@@ -110,7 +110,7 @@ public class StageManager : MonoBehaviour
         BodyBag.ResetHealth();
         playerInput.StartHitBodyBag();
 
-        SoundManager.PlayAudioClip(0, true);
+        SoundManager.PlayAudioClip((int)AudioClips.BodyBagLoop, true);
     }
 
     public void OnBodyBagOpened()
@@ -363,7 +363,7 @@ public class StageManager : MonoBehaviour
     {
         if (!IsTakingPhoto)
         {
-            SoundManager.PlayAudioClip(1, false);
+            SoundManager.PlayAudioClip((int)AudioClips.CameraShutter, false);
             StartCoroutine("TakeScreenshot");
         }
     }
