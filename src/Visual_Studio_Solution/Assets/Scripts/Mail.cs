@@ -37,10 +37,10 @@ public class Mail
 
     }
 
-    public Mail(int uniqueID, int mailType, string sender, string title, string content, int contractID, int requiredRating, int requiredLevel, int moneyReward, int suspicionChange, int contentChange, bool canCollect, bool isSuccess)
+    public Mail(int uniqueID, MailType mailType, string sender, string title, string content, int contractID, int requiredRating, int requiredLevel, int moneyReward, int suspicionChange, int contentChange, bool canCollect, bool isSuccess)
     {
         UniqueID = uniqueID;
-        MailType = (MailType)mailType;
+        MailType = mailType;
         Sender = sender;
         Title = title;
         Content = content;

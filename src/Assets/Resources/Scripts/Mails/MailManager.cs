@@ -41,7 +41,7 @@ public class MailManager : MonoBehaviour
 
         for (int i = 0; i < mailData.Mails.Count; i++)
         {
-            Mails[i] = new Mail(mailData.Mails[i].UniqueID, (int)mailData.Mails[i].MailType, mailData.Mails[i].Sender, mailData.Mails[i].Title, mailData.Mails[i].Content, mailData.Mails[i].ContractID, mailData.Mails[i].RequiredRating, mailData.Mails[i].RequiredPlayerLevel, mailData.Mails[i].MoneyReward, mailData.Mails[i].SuspicionChange, mailData.Mails[i].ContentChange, mailData.Mails[i].CanCollect, mailData.Mails[i].IsSuccessMail);
+            Mails[i] = new Mail(mailData.Mails[i].UniqueID, mailData.Mails[i].MailType, mailData.Mails[i].Sender, mailData.Mails[i].Title, mailData.Mails[i].Content, mailData.Mails[i].ContractID, mailData.Mails[i].RequiredRating, mailData.Mails[i].RequiredPlayerLevel, mailData.Mails[i].MoneyReward, mailData.Mails[i].SuspicionChange, mailData.Mails[i].ContentChange, mailData.Mails[i].CanCollect, mailData.Mails[i].IsSuccessMail);
         }
     }
 
