@@ -477,7 +477,7 @@ public class StageManager : MonoBehaviour
 
     public int GetPropCountPenalty()
     {
-        int causeOfDeathPenalty = 0;
+        int propCountPenalty = 0;
 
         if (PropsOnStage.Count != 0)
         {
@@ -500,12 +500,12 @@ public class StageManager : MonoBehaviour
 
                 if (keyVal.Value > prop.MaxOnStage)
                 {
-                    causeOfDeathPenalty += keyVal.Value - prop.MaxOnStage;
+                    propCountPenalty += keyVal.Value - prop.MaxOnStage;
                 }
             }
         }
 
-        return causeOfDeathPenalty;
+        return propCountPenalty;
     }
 
     public int GetSettingPenalty()
