@@ -45,7 +45,7 @@ public class ShopButton : MonoBehaviour {
 		}
 
 		this.LimitedToOne = prop.LimitedToOne;
-		this.IsOutOfStock = (prop.RequiredLevel >= 5) ? true : false;
+		this.IsOutOfStock = prop.RequiredLevel >= 5;
 
 		if (this.IsOutOfStock) {
 			this.InventoryText.text = "OUT OF STOCK";

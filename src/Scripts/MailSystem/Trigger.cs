@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public class Trigger : object
+public class Trigger
 {
 	public int UniqueID;
 	public string Name;

@@ -60,8 +60,7 @@ public class TitleScreenControl : MonoBehaviour
 		{
 			if (CurrentTarget == WayPointFour)
 			{
-				Quaternion rotation = Quaternion.identity;
-				rotation = PhotoTransform.rotation;
+				Quaternion rotation = PhotoTransform.rotation;
 
 				rotation.eulerAngles = Vector3.MoveTowards(PhotoTransform.rotation.eulerAngles, WayPointFour.rotation.eulerAngles, 2.0f * 360.0f * Time.deltaTime);
 				

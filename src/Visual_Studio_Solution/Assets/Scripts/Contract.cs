@@ -261,8 +261,7 @@ public class Contract
 
     public ConditionState GetTimeOfDayState(Prop lights)
     {
-        if(lights != null)
-        if (lights.FitsTimeOfDay(TimeOfDay))
+        if (lights != null && lights.FitsTimeOfDay(TimeOfDay))
         {
             return ConditionState.Fulfilled;
         }
