@@ -460,7 +460,6 @@ public class PlayerInput : MonoBehaviour
                 placing = false;
                 targetObj.transform.position = startPosition;
                 targetObj.transform.rotation = startRotation;
-                placing = false;
             }
 
             yield return null;

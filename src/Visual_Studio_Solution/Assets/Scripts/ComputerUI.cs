@@ -50,7 +50,6 @@ public class ComputerUI : MonoBehaviour
         playerMoney = GameObject.FindGameObjectWithTag("GameController").GetComponent<PlayerMoney>();
         playerStats = GameObject.FindGameObjectWithTag("GameController").GetComponent<PlayerStats>();
         playerInventory = GameObject.FindGameObjectWithTag("GameController").GetComponent<PlayerInventory>();
-        playerMoney = GameObject.FindGameObjectWithTag("GameController").GetComponent<PlayerMoney>();
         propManager = GameObject.FindGameObjectWithTag("GameController").GetComponent<PropManager>();
     }
 
