@@ -69,9 +69,9 @@ public class PropManager : MonoBehaviour {
 		}
 
 		// still here? -> instantiate new object
-		GameObject obj2 = GameObject.Instantiate(this.GetProp(propID).PrefabObj);
-		obj2.GetComponent<PropControl>().Init(this);
-		return obj2;
+		GameObject newObj = GameObject.Instantiate(this.GetProp(propID).PrefabObj);
+		newObj.GetComponent<PropControl>().Init(this);
+		return newObj;
 	}
 
 	public void ReturnPropToPool(PropControl propControl) {
