@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job of shared/JOBS.md, played through the host's commands on the scenes it builds.</summary>
+/// <summary>One test a job of the game, played through the host's commands on the scenes it builds.</summary>
 public class JobTests
 {
     Runner runner;
